@@ -168,7 +168,7 @@ public static class Host
         var fakeAds = FakeAds.instance;
         foreach (var panel in new[] { fakeAds.TopBanner, fakeAds.BottomBanner, fakeAds.Interstitial, fakeAds.RewardVideo }.Where(p => p.activeSelf))
         {
-            text.AppendLine($"fake ad: {panel.name} {(panel == fakeAds.RewardVideo ? fakeAds.rewardVideoCountTimeText.text : "")}");
+            text.AppendLine($"fake ad: {panel.name}{(panel == fakeAds.RewardVideo ? " " + fakeAds.rewardVideoCountTimeText.text : "")}");
         }
         return text.ToString();
     }

@@ -8,6 +8,6 @@ public class CenterPivot : MonoBehaviour
 {
     void Start()
     {
-        transform.position = transform.position + transform.parent.position - GetComponent<Renderer>().bounds.center;
+        transform.position += transform.parent.position - GetComponent<Renderer>().bounds.center;
     }
 }

@@ -13,7 +13,7 @@ public class GamingUI : YaSingleMono<GamingUI>
     /// Names of the TextAssets in Resources "LDR", in name order; index 0 is level 1.
     /// </summary>
     [HideInInspector]
-    public List<string> allLdrLevels = new List<string>();
+    public List<string> allLdrLevels;
 
     protected override void Awake()
     {
