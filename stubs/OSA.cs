@@ -15,7 +15,6 @@ namespace Com.TheFallenGames.OSA.CustomAdapters.GridView
 
     public class CellViewsHolder
     {
-        public Transform root;
         public Transform views;
         public int ItemIndex;
 
@@ -89,7 +88,7 @@ namespace Com.TheFallenGames.OSA.CustomAdapters.GridView
                 }
                 var cellObject = Instantiate(Parameters.cellTemplate, row);
                 cellObject.SetActive(true);
-                var cell = new TCellVH { root = cellObject.transform, views = cellObject.transform, ItemIndex = i };
+                var cell = new TCellVH { views = cellObject.transform, ItemIndex = i };
                 cell.CollectViews();
                 cells.Add(cell);
                 UpdateCellViewsHolder(cell);

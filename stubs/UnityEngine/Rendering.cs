@@ -35,7 +35,7 @@ namespace UnityEngine
 
     public struct Bounds
     {
-        public Vector3 center, size;
+        public Vector3 center;
     }
 
     public class Renderer : Component
@@ -49,14 +49,7 @@ namespace UnityEngine
 
         public Material[] sharedMaterials { get => (Material[])materials.Clone(); set => materials = (Material[])value.Clone(); }
 
-        public Bounds bounds
-        {
-            get
-            {
-                var scale = transform.lossyScale;
-                return new Bounds { center = transform.position, size = new Vector3(Math.Abs(scale.x), Math.Abs(scale.y), Math.Abs(scale.z)) * MeshSize };
-            }
-        }
+        public Bounds bounds => new Bounds { center = transform.position };
     }
 
     public class MeshRenderer : Renderer
@@ -83,7 +76,6 @@ namespace UnityEngine
 
     public enum CollisionDetectionMode
     {
-        Discrete,
         Continuous
     }
 
