@@ -13,8 +13,8 @@ namespace com.velriria.utils
         static readonly CommonUtils utils = new CommonUtils();
 
         public static string clipboard;
-        public static readonly HashSet<string> grantedPermissions = new HashSet<string>();
-        public static readonly HashSet<string> installedPackages = new HashSet<string>();
+        static readonly HashSet<string> grantedPermissions = new HashSet<string>();
+        static readonly HashSet<string> installedPackages = new HashSet<string>();
 
         public static CommonUtils instance() => utils;
 
