@@ -1,3 +1,4 @@
+using System.Collections;
 using PELRINO;
 using UnityEngine;
 
@@ -15,21 +16,32 @@ public class CommonUtilsSample : MonoBehaviour
 
     private string captureImageName = "test_image.png";
 
+    /// <summary>
+    /// The screen can only be read once the frame is drawn, so the capture is taken at the end of
+    /// the frame and written to persistentDataPath before its path is handed on.
+    /// </summary>
+    IEnumerator CaptureScreenshot(string fileName, System.Action<string> onSaved)
+    {
+        yield return new WaitForEndOfFrame();
+        var texture = ScreenCapture.CaptureScreenshotAsTexture(2);
+        var path = System.IO.Path.Combine(Application.persistentDataPath, fileName);
+        System.IO.File.WriteAllBytes(path, texture.EncodeToPNG());
+        Destroy(texture);
+        onSaved(path);
+    }
+
     public void ShareInstagram()
     {
-        // Unity writes the capture asynchronously, at the end of the frame, so the file may not
-        // exist yet when the check below runs. A first press can therefore report a missing file.
-        ScreenCapture.CaptureScreenshot(captureImageName, superSize: 2);
-        // A relative name given to CaptureScreenshot lands under persistentDataPath on mobile,
-        // which is why the same name is combined here.
-        var screenshotPath = System.IO.Path.Combine(Application.persistentDataPath, captureImageName);
-        if (!System.IO.File.Exists(screenshotPath))
+        StartCoroutine(CaptureScreenshot(captureImageName, screenshotPath =>
         {
-            CommonUtils.ShowToast("文件不存在");
-        }
+            if (!System.IO.File.Exists(screenshotPath))
+            {
+                CommonUtils.ShowToast("文件不存在");
+            }
 
-        // Sharing still proceeds when the file is missing; the toast is only a warning.
-        CommonUtils.ShareInstagram("CommonUtilsSample", "ShareInstagramCallback", screenshotPath);
+            // Sharing still proceeds when the file is missing; the toast is only a warning.
+            CommonUtils.ShareInstagram("CommonUtilsSample", "ShareInstagramCallback", screenshotPath);
+        }));
     }
 
     /// <summary>
@@ -72,14 +84,15 @@ public class CommonUtilsSample : MonoBehaviour
 
     public void ShareMoreInLocal()
     {
-        ScreenCapture.CaptureScreenshot(captureImageName, superSize: 2);
-        var screenshotPath = System.IO.Path.Combine(Application.persistentDataPath, captureImageName);
-        if (!System.IO.File.Exists(screenshotPath))
+        StartCoroutine(CaptureScreenshot(captureImageName, screenshotPath =>
         {
-            CommonUtils.ShowToast("文件不存在");
-        }
+            if (!System.IO.File.Exists(screenshotPath))
+            {
+                CommonUtils.ShowToast("文件不存在");
+            }
 
-        CommonUtils.ShareNative("CommonUtilsSample", "ShareMoreInLocalCallback", screenshotPath, "");
+            CommonUtils.ShareNative("CommonUtilsSample", "ShareMoreInLocalCallback", screenshotPath, "");
+        }));
     }
 
     /// <summary>
@@ -141,9 +154,8 @@ public class CommonUtilsSample : MonoBehaviour
         // This reuses the same file name as the share methods, so a capture taken here overwrites
         // theirs.
         var picPath = "test_image.png";
-        ScreenCapture.CaptureScreenshot(picPath, superSize: 2);
-        var path = System.IO.Path.Combine(Application.persistentDataPath, picPath);
-        CommonUtils.SaveMedia("CommonUtilsSample", "SaveMediaCallback", path, MediaType.Picture);
+        StartCoroutine(CaptureScreenshot(picPath, path =>
+            CommonUtils.SaveMedia("CommonUtilsSample", "SaveMediaCallback", path, MediaType.Picture)));
     }
 
     private void SaveMediaCallback(string msg)

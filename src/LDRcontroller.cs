@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
+using System.Globalization;
 using DG.Tweening;
 using ValteRo;
 
@@ -124,25 +125,25 @@ public class LDRcontroller : MonoBehaviour
         {
             Debug.LogError(modelLine);
         }
-        float x = float.Parse(modelList[2]);
-        float y = float.Parse(modelList[3]);
-        float z = float.Parse(modelList[4]);
-        float a = float.Parse(modelList[5]);
-        float b = float.Parse(modelList[6]);
-        float c = float.Parse(modelList[7]);
-        float d = float.Parse(modelList[8]);
-        float e = float.Parse(modelList[9]);
-        float f = float.Parse(modelList[10]);
-        float g = float.Parse(modelList[11]);
-        float h = float.Parse(modelList[12]);
-        float i = float.Parse(modelList[13]);
+        float x = float.Parse(modelList[2], CultureInfo.InvariantCulture);
+        float y = float.Parse(modelList[3], CultureInfo.InvariantCulture);
+        float z = float.Parse(modelList[4], CultureInfo.InvariantCulture);
+        float a = float.Parse(modelList[5], CultureInfo.InvariantCulture);
+        float b = float.Parse(modelList[6], CultureInfo.InvariantCulture);
+        float c = float.Parse(modelList[7], CultureInfo.InvariantCulture);
+        float d = float.Parse(modelList[8], CultureInfo.InvariantCulture);
+        float e = float.Parse(modelList[9], CultureInfo.InvariantCulture);
+        float f = float.Parse(modelList[10], CultureInfo.InvariantCulture);
+        float g = float.Parse(modelList[11], CultureInfo.InvariantCulture);
+        float h = float.Parse(modelList[12], CultureInfo.InvariantCulture);
+        float i = float.Parse(modelList[13], CultureInfo.InvariantCulture);
 
         //转换矩阵
         Matrix4x4 aMatrix = new Matrix4x4(new Vector4(a, b, c, x), new Vector4(d, e, f, y), new Vector4(g, h, i, z), new Vector4(0, 0, 0, 1));
         // Applies a fixed 180/-30 rotation and 0.01 scale, so a file offset of 100 units becomes 1
         // world unit.
         aMatrix *= Matrix4x4.TRS(Vector3.zero, Quaternion.Euler(180, -30, 0), Vector3.one * 0.01f);
-        Vector3 modelPos = new Vector3(float.Parse(modelList[2]), float.Parse(modelList[3]), float.Parse(modelList[4])) * 0.01f;
+        Vector3 modelPos = new Vector3(float.Parse(modelList[2], CultureInfo.InvariantCulture), float.Parse(modelList[3], CultureInfo.InvariantCulture), float.Parse(modelList[4], CultureInfo.InvariantCulture)) * 0.01f;
 
 
 
@@ -178,8 +179,7 @@ public class LDRcontroller : MonoBehaviour
             return;
         }
 
-        // Row 3 of this matrix is (0,0,0,1), so every part is created at the pivot origin and only
-        // its rotation comes from the file.
+        // Row 3 of this matrix holds the file's position, turned and scaled like the rotation rows.
         Vector3 pos = aMatrix.GetRow(3);
         GameObject tempPart = Instantiate(prefab, pos, getRotationFromMatrix(aMatrix), legoPivot.transform);
         Vector3 scale = tempPart.transform.localScale;
@@ -395,9 +395,8 @@ public class LDRcontroller : MonoBehaviour
             Rigidbody rig = legoSelectPart.GetChild(i).GetComponent<Rigidbody>();
             if (rig == null)
             {
-                // Stops at the first child without a Rigidbody; pieces flying to the model have
-                // lost theirs, so later children are not clamped this step.
-                return;
+                // Pieces flying to the model have lost their Rigidbody and are not clamped.
+                continue;
             }
             if (rig != dragingObj)
             {
@@ -502,7 +501,7 @@ public class LDRcontroller : MonoBehaviour
     {
         // Pulses the first loose piece matching the current target between scale 100 and 150 until
         // ShowNextPart stops it.
-        if (nextMats.Length == 0)
+        if (nextMats.Length == 0 || partIndex >= legoPartList.Count)
         {
             return;
         }
@@ -511,7 +510,7 @@ public class LDRcontroller : MonoBehaviour
         {
             if (render.name == legoPartList[partIndex].name && render.sharedMaterial == nextMats[0])
             {
-                render.DOKill();
+                render.transform.DOKill();
                 render.transform.localScale = Vector3.one * 100;
                 render.transform.DOScale(150, 0.3f).SetLoops(-1, LoopType.Yoyo);
                 break;

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using AdsMethod;
@@ -146,19 +147,32 @@ public class GameTests
     {
         NewScene();
         MenuController.Instance.gamingPivot.SetActive(true);
-        Ldr.StartGame(string.Join("\n",
-            "1 4 0 0 0 1 0 0 0 1 0 0 0 1 3001.dat",
-            "0 step",
-            "1 x 0 -24 0 1 0 0 0 1 0 0 0 1 3003.DAT",
-            "0 STEP",
-            "1 1 0 -48 0 1 0 0 0 1 0 0 0 1 9999.dat",
-            "1 14 0 -48 0 1 0 0 0 1 0 0 0 1 3004.dat",
-            "",
-            "1 15 0 -72 0 1 0 0 0 1 0 0 0 1 3001.dat"));
+        // A device whose numbers use a decimal comma.
+        var culture = CultureInfo.CurrentCulture;
+        var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            Ldr.StartGame(string.Join("\n",
+                "1 4 0 0 0 1 0 0 0 1 0 0 0 1 3001.dat",
+                "0 step",
+                "1 x 0 -24 0 1 0 0 0 1 0 0 0 1 3003.DAT",
+                "0 STEP",
+                "1 1 0 -48 0 1 0 0 0 1 0 0 0 1 9999.dat",
+                "1 14 0 -48.5 0 1 0 0 0 1 0 0 0 1 3004.dat",
+                "",
+                "1 15 0 -72 0 1 0 0 0 1 0 0 0 1 3001.dat"));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         PlayerLoop.Step();
         Assert.Equal(new[] { "3001", "3003", "3004" }, Ldr.legoPivot.transform.Cast<Transform>().Select(t => t.name));
         Assert.Equal(new[] { "Material_4", "Material_4", "Material_14" }, Loose.Select(p => p.GetComponent<Renderer>().sharedMaterial.name));
-        Assert.Equal(new Vector3(0, 0.48f, 0), Ldr.legoPivot.transform.GetChild(2).position);
+        Assert.Equal(new Vector3(0, 0.485f, 0), Ldr.legoPivot.transform.GetChild(2).position);
     }
 
     [Fact]
@@ -319,13 +333,19 @@ public class GameTests
     public void NativeUtilitiesSampleTalksToTheDevice()
     {
         NewScene();
-        var log = Log(() =>
+        // On a new device no earlier capture lies on disk.
+        string PressWithNoCapture(string method) => Log(() =>
         {
-            Host.Press("CommonUtilsSample", "ShareInstagram");
-            PlayerLoop.Step();
+            File.Delete(Path.Combine(Application.persistentDataPath, "test_image.png"));
+            Host.Press("CommonUtilsSample", method);
+            PlayerLoop.Step(2);
         });
+        var log = PressWithNoCapture("ShareInstagram");
         Assert.Contains("返回的代码:1", log);
         Assert.Contains("Toast: =====结果:请先安装instagram，才能使用此功能", log);
+        Assert.DoesNotContain("文件不存在", log);
+        Assert.Contains("分享成功", PressWithNoCapture("ShareMoreInLocal"));
+        Assert.Contains("====保存成功", PressWithNoCapture("SaveVideo"));
 
         Host.Press("CommonUtilsSample", "CopyTextToClipboard");
         Assert.Equal("测试粘贴板", com.velriria.utils.CommonUtils.clipboard);

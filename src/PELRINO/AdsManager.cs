@@ -85,11 +85,15 @@ namespace PELRINO
 
         void Awake()
         {
-            // Only the first instance becomes the static reference, but every copy still fetches
-            // the plugin, calls Init and survives scene loads.
+            // Only the first instance is kept; a copy from a later scene load is destroyed.
             if (instance == null)
             {
                 instance = this;
+            }
+            else
+            {
+                Destroy(gameObject);
+                return;
             }
 
             // Fetches the plugin singleton once; every public call below dereferences

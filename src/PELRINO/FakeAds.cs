@@ -81,6 +81,8 @@ public class FakeAds:MonoBehaviour
     public void ShowRewardVideo()
     {
         RewardVideo.SetActive(true);
+        // A countdown left running from an earlier showing would complete this one early.
+        StopAllCoroutines();
         StartCoroutine(StartCountDownTime());
 
     }

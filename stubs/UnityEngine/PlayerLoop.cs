@@ -165,6 +165,11 @@ namespace UnityEngine
         }
     }
 
+    // Goes on with the frame's coroutines, after Update.
+    public class WaitForEndOfFrame
+    {
+    }
+
     public static class Time
     {
         public static float deltaTime => 1f / 60;

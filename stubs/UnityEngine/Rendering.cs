@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: assets, renderers, cameras, physics and sound. Nothing is drawn or
 // played; a renderer's mesh is a placeholder box centred on its object.
 using System;
-using System.IO;
 
 namespace UnityEngine
 {
@@ -180,10 +179,14 @@ namespace UnityEngine
         }
     }
 
+    public class Texture2D : Object
+    {
+        // Nothing is drawn, so the image is an empty placeholder.
+        public byte[] EncodeToPNG() => new byte[0];
+    }
+
     public static class ScreenCapture
     {
-        // Writes a blank placeholder image.
-        public static void CaptureScreenshot(string filename, int superSize) =>
-            File.WriteAllBytes(Path.Combine(Application.persistentDataPath, filename), new byte[0]);
+        public static Texture2D CaptureScreenshotAsTexture(int superSize) => new Texture2D();
     }
 }
