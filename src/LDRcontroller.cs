@@ -250,7 +250,7 @@ public class LDRcontroller : MonoBehaviour
         nextMats = legoPartList[partIndex].GetComponent<Renderer>().sharedMaterials;
         curPart.SetActive(true);
 
-        YaSingleMono<NextFind>.Instance.ShowNext(legoPartList[partIndex]);
+        NextFind.Instance.ShowNext(legoPartList[partIndex]);
         // Swapped after ShowNext has cloned it, so the preview keeps the real materials.
         legoPartList[partIndex].GetComponent<Renderer>().sharedMaterials = new Material[] { highLightMat };
     }
@@ -262,7 +262,7 @@ public class LDRcontroller : MonoBehaviour
         legoPivot.transform.DOMoveZ(-4.7f, 0.75f);
         dizuoPivot.position = Vector3.zero;
         dizuoPivot.DOMoveZ(-4.7f, 0.75f);
-        YaSingleMono<GamingUI>.Instance.GameWin(false);
+        GamingUI.Instance.GameWin(false);
     }
 
     void Update()

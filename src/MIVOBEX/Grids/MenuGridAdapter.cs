@@ -38,7 +38,7 @@ namespace MIVOBEX.Grids
             // OnScrollPositionChanged clears it again once either end of the scroll is reached.
             if (Velocity.magnitude > 300)
             {
-                YaSingleMono<MenuController>.Instance.stoped = true;
+                MenuController.Instance.stoped = true;
             }
             base.StopMovement();
         }
@@ -58,7 +58,7 @@ namespace MIVOBEX.Grids
             // The model is rewritten on every bind, so the lock state follows the current
             // progress. With unlockLevelIndex 3, indices 0..2 are unlocked and index 3 onward is
             // locked and shows its number.
-            if (newOrRecycled.ItemIndex > YaSingleMono<MenuController>.Instance.unlockLevelIndex - 1)
+            if (newOrRecycled.ItemIndex > MenuController.Instance.unlockLevelIndex - 1)
             {
                 model.isLock = true;
                 model.levelName = (newOrRecycled.ItemIndex + 1).ToString();
@@ -68,12 +68,12 @@ namespace MIVOBEX.Grids
                 model.isLock = false;
                 // allLdrLevels must hold at least unlockLevelIndex entries, or this index goes out
                 // of range.
-                model.levelName = YaSingleMono<GamingUI>.Instance.allLdrLevels[newOrRecycled.ItemIndex];
+                model.levelName = GamingUI.Instance.allLdrLevels[newOrRecycled.ItemIndex];
             }
 
             // The last unlocked cell (index 2 when unlockLevelIndex is 3) is the mystery next
             // level. This overrides the name set above.
-            if (newOrRecycled.ItemIndex == YaSingleMono<MenuController>.Instance.unlockLevelIndex - 1)
+            if (newOrRecycled.ItemIndex == MenuController.Instance.unlockLevelIndex - 1)
             {
                 model.levelName = "????";
             }
@@ -120,9 +120,9 @@ namespace MIVOBEX.Grids
 
             if (normPos >= 1 || normPos <= 0)
             {
-                if (YaSingleMono<MenuController>.Instance.stoped)
+                if (MenuController.Instance.stoped)
                 {
-                    YaSingleMono<MenuController>.Instance.stoped = false;
+                    MenuController.Instance.stoped = false;
                 }
             }
         }
