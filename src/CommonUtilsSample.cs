@@ -153,8 +153,7 @@ public class CommonUtilsSample : MonoBehaviour
     {
         // This reuses the same file name as the share methods, so a capture taken here overwrites
         // theirs.
-        var picPath = "test_image.png";
-        StartCoroutine(CaptureScreenshot(picPath, path =>
+        StartCoroutine(CaptureScreenshot(captureImageName, path =>
             CommonUtils.SaveMedia("CommonUtilsSample", "SaveMediaCallback", path, MediaType.Picture)));
     }
 

@@ -143,7 +143,6 @@ public class LDRcontroller : MonoBehaviour
         // Applies a fixed 180/-30 rotation and 0.01 scale, so a file offset of 100 units becomes 1
         // world unit.
         aMatrix *= Matrix4x4.TRS(Vector3.zero, Quaternion.Euler(180, -30, 0), Vector3.one * 0.01f);
-        Vector3 modelPos = new Vector3(float.Parse(modelList[2], CultureInfo.InvariantCulture), float.Parse(modelList[3], CultureInfo.InvariantCulture), float.Parse(modelList[4], CultureInfo.InvariantCulture)) * 0.01f;
 
 
 
@@ -463,7 +462,6 @@ public class LDRcontroller : MonoBehaviour
 
         string[] newName = target.name.Split(',');
         int thePartIndex = int.Parse(newName[1]);
-        string theMatName = newName[0];
         DestroyImmediate(target);
         legoPartList[thePartIndex].SetActive(true);
         // The level ends when the last index lands, even if earlier flights are still running.

@@ -11,7 +11,7 @@ namespace ValteRo {
         protected virtual void Update() {
             // rotateSpeed is in degrees per second on each axis. Scaling by deltaTime keeps the
             // spin rate independent of frame rate.
-            _target.transform.Rotate(Time.deltaTime * rotateSpeed, this.space);
+            _target.Rotate(Time.deltaTime * rotateSpeed, this.space);
         }
 
         public Space space = Space.Self;
