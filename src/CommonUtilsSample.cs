@@ -207,19 +207,19 @@ public class CommonUtilsSample : MonoBehaviour
 
     public void RequestIosCameraPermission()
     {
-        CommonUtils.RequestAppleCameraPermission("CommonUtilsSample", "PermissionCallbcak");
+        CommonUtils.RequestAppleCameraPermission("CommonUtilsSample", "PermissionCallback");
     }
 
     public void RequestIosAlbumPermission()
     {
-        CommonUtils.RequestAppleAblumPermission("CommonUtilsSample", "PermissionCallbcak");
+        CommonUtils.RequestAppleAlbumPermission("CommonUtilsSample", "PermissionCallback");
     }
 
     /// <summary>
     /// Shared by the camera, album and IDFA requests. "0" means granted and "2" means denied; other
     /// codes are ignored.
     /// </summary>
-    private void PermissionCallbcak(string msg)
+    private void PermissionCallback(string msg)
     {
         if (msg.Equals("0"))
         {
@@ -233,6 +233,6 @@ public class CommonUtilsSample : MonoBehaviour
 
     public void RequestIosIDFAPermission()
     {
-        CommonUtils.RequestIDFAPermission("CommonUtilsSample", "PermissionCallbcak");
+        CommonUtils.RequestIDFAPermission("CommonUtilsSample", "PermissionCallback");
     }
 }

@@ -83,7 +83,7 @@ namespace AdsMethod
         //关闭Banner广告
         public static void HideBannerAd()
         {
-            AdsManager.instance.HideBanenr();
+            AdsManager.instance.HideBanner();
         }
         //展示开屏广告
         public static void ShowSplashAd()

@@ -71,7 +71,7 @@ namespace PELRINO
         public UnityAction onInterstitialClose;
         public UnityAction onRewardRequest;
         public UnityAction onRewardLoaded;
-        public UnityAction onRewardLoadFialed;
+        public UnityAction onRewardLoadFailed;
         public UnityAction onRewardOpen;
         public UnityAction onRewardClick;
         public UnityAction onRewardPlayError;
@@ -148,7 +148,7 @@ namespace PELRINO
             AndroidAdsManager.Call("showBanner");
         }
 
-        public void HideBanenr()
+        public void HideBanner()
         {
             AndroidAdsManager.Call("hideBanner");
         }
@@ -275,7 +275,7 @@ namespace PELRINO
                 //视频
                 case REWARD_REQUESTING: onRewardRequest?.Invoke(); break;
                 case REWARD_LOADED: onRewardLoaded?.Invoke(); break;
-                case REWARD_FAILED: onRewardLoadFialed?.Invoke(); break;
+                case REWARD_FAILED: onRewardLoadFailed?.Invoke(); break;
                 case REWARD_OPEN: onRewardOpen?.Invoke(); break;
                 case REWARD_PLAY_ERROR: onRewardPlayError?.Invoke(); break;
                 case REWARD_CLICK:onRewardClick?.Invoke(); break;

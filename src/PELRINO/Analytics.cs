@@ -18,9 +18,9 @@ namespace PELRINO
             // Empty tokens are dropped here rather than passed to the native call.
             if (string.IsNullOrEmpty(eventToken))
                 return;
-            if (AnalyitcsInstance != null)
+            if (AnalyticsInstance != null)
             {
-                AnalyitcsInstance.Call("logAdjustEvent", eventToken);
+                AnalyticsInstance.Call("logAdjustEvent", eventToken);
             }
         }
 
@@ -33,10 +33,10 @@ namespace PELRINO
         {
             if (string.IsNullOrEmpty(eventToken))
                 return;
-            if (AnalyitcsInstance != null)
+            if (AnalyticsInstance != null)
             {
                 // prices is sent as a Java double and currency as given, e.g. 0.99 with "USD".
-                AnalyitcsInstance.Call("logAdjustRevenueEvent", eventToken, prices, currency);
+                AnalyticsInstance.Call("logAdjustRevenueEvent", eventToken, prices, currency);
             }
         }
       
@@ -73,11 +73,11 @@ namespace PELRINO
             {
                 dict = new Dictionary<string, object>();
             }
-            if (AnalyitcsInstance != null)
+            if (AnalyticsInstance != null)
             {
                 // Properties cross the JNI boundary as a JSON string, so values must be types
                 // Json.Serialize can handle.
-                AnalyitcsInstance.Call("logThinkingDataEvent", eventName, Json.Serialize(dict));
+                AnalyticsInstance.Call("logThinkingDataEvent", eventName, Json.Serialize(dict));
             }
         }
 
@@ -95,9 +95,9 @@ namespace PELRINO
         {
             if (string.IsNullOrEmpty(vistorName))
                 return;
-            if (AnalyitcsInstance != null)
+            if (AnalyticsInstance != null)
             {
-                AnalyitcsInstance.Call("setThinkingDataVisitorID", vistorName);
+                AnalyticsInstance.Call("setThinkingDataVisitorID", vistorName);
             }
         }
 
@@ -109,9 +109,9 @@ namespace PELRINO
         {
             if (string.IsNullOrEmpty(loginID))
                 return;
-            if (AnalyitcsInstance != null)
+            if (AnalyticsInstance != null)
             {
-                AnalyitcsInstance.Call("setThinkingDataUserID", loginID);
+                AnalyticsInstance.Call("setThinkingDataUserID", loginID);
             }
         }
 
@@ -120,9 +120,9 @@ namespace PELRINO
         /// </summary>
         public static void SetThinkLogout()
         {
-            if (AnalyitcsInstance != null)
+            if (AnalyticsInstance != null)
             {
-                AnalyitcsInstance.Call("setThinkingDataLogout");
+                AnalyticsInstance.Call("setThinkingDataLogout");
             }
         }
 
@@ -139,9 +139,9 @@ namespace PELRINO
             // Unlike SetThinkTrackEvent, a null dictionary here skips the call entirely.
             if (dict == null)
                 return;
-            if (AnalyitcsInstance != null)
+            if (AnalyticsInstance != null)
             {
-                AnalyitcsInstance.Call("setThinkingDataUserSuperProperty", Json.Serialize(dict));
+                AnalyticsInstance.Call("setThinkingDataUserSuperProperty", Json.Serialize(dict));
             }
         }
 
@@ -153,9 +153,9 @@ namespace PELRINO
         {
             if (string.IsNullOrEmpty(propertiesName))
                 return;
-            if (AnalyitcsInstance != null)
+            if (AnalyticsInstance != null)
             {
-                AnalyitcsInstance.Call("unSetThinkingDataUserSuperProperty", propertiesName);
+                AnalyticsInstance.Call("unSetThinkingDataUserSuperProperty", propertiesName);
             }
         }
 
@@ -171,9 +171,9 @@ namespace PELRINO
         {
             if (string.IsNullOrEmpty(timeEventName))
                 return;
-            if (AnalyitcsInstance != null)
+            if (AnalyticsInstance != null)
             {
-                AnalyitcsInstance.Call("logThinkingDataTimeEvent", timeEventName);
+                AnalyticsInstance.Call("logThinkingDataTimeEvent", timeEventName);
             }
         }
 
@@ -190,9 +190,9 @@ namespace PELRINO
             // and additive variants.
             if (dict == null)
                 return;
-            if (AnalyitcsInstance != null)
+            if (AnalyticsInstance != null)
             {
-                AnalyitcsInstance.Call("setThinkingDataUserProperty", Json.Serialize(dict));
+                AnalyticsInstance.Call("setThinkingDataUserProperty", Json.Serialize(dict));
             }
         }
         #endregion
@@ -205,9 +205,9 @@ namespace PELRINO
         {
             if (dict == null)
                 return;
-            if (AnalyitcsInstance != null)
+            if (AnalyticsInstance != null)
             {
-                AnalyitcsInstance.Call("setThinkingDataUserOnce", Json.Serialize(dict));
+                AnalyticsInstance.Call("setThinkingDataUserOnce", Json.Serialize(dict));
             }
         }
         #endregion
@@ -221,9 +221,9 @@ namespace PELRINO
             // Values are meant to be numeric increments added to the existing property.
             if (dict == null)
                 return;
-            if (AnalyitcsInstance != null)
+            if (AnalyticsInstance != null)
             {
-                AnalyitcsInstance.Call("setThinkingDataUserAdd", Json.Serialize(dict));
+                AnalyticsInstance.Call("setThinkingDataUserAdd", Json.Serialize(dict));
             }
         }
 
@@ -235,9 +235,9 @@ namespace PELRINO
         /// </summary>
         public static void DeleteThinkUser()
         {
-            if (AnalyitcsInstance != null)
+            if (AnalyticsInstance != null)
             {
-                AnalyitcsInstance.Call("deleteThinkingDataUser");
+                AnalyticsInstance.Call("deleteThinkingDataUser");
             }
         }
 
@@ -248,6 +248,6 @@ namespace PELRINO
         /// Resolved during static initialization, on first use of Analytics; the null checks above
         /// cover a null return from the plugin's instance call.
         /// </summary>
-        static AndroidJavaObject AnalyitcsInstance = (new AndroidJavaClass("com.velriria.analytics.Analytics")).CallStatic<AndroidJavaObject>("instance");
+        static AndroidJavaObject AnalyticsInstance = (new AndroidJavaClass("com.velriria.analytics.Analytics")).CallStatic<AndroidJavaObject>("instance");
     }
 }

@@ -161,7 +161,7 @@ namespace PELRINO
             }
         }
 
-        public static void RequestAppleAblumPermission(string gameObjectName, string callbackName)
+        public static void RequestAppleAlbumPermission(string gameObjectName, string callbackName)
         {
             if (UtilsInstance != null)
             {
