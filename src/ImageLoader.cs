@@ -18,10 +18,10 @@ public class ImageLoader : MonoBehaviour
             return;
         }
 
-        StartCoroutine(LoadIndex2(index));
+        StartCoroutine(LoadLevelSprite(index));
     }
 
-    IEnumerator LoadIndex2(int index)
+    IEnumerator LoadLevelSprite(int index)
     {
         // Level indices start at 1, so index 1 reads entry 0.
         string curName = GamingUI.Instance.allLdrLevels[index - 1];

@@ -358,9 +358,9 @@ public class LDRcontroller : MonoBehaviour
                 // vertical speed dropped.
                 moveSpeed = (target - dragingObj.position) / Time.fixedDeltaTime;
 
-                float fValue = Vector3.Dot(Camera.main.transform.up, moveSpeed);
-                float fValue1 = Vector3.Dot(Camera.main.transform.right, moveSpeed);
-                moveSpeed = new Vector3(fValue1, 0f, fValue);
+                float upSpeed = Vector3.Dot(Camera.main.transform.up, moveSpeed);
+                float rightSpeed = Vector3.Dot(Camera.main.transform.right, moveSpeed);
+                moveSpeed = new Vector3(rightSpeed, 0f, upSpeed);
 
                 moveSpeedQue.Enqueue(moveSpeed);
                 moveSpeedQue.Dequeue();
